@@ -234,7 +234,7 @@ public class manager : MonoBehaviour
     /// </summary>
     void bfgg()
     {
-        Ads.bfjlgg();
+        Ads.ShowRewardPrompt();
     }
     /// <summary>
     /// 角色地方战斗中的灵魂，\
