@@ -28,4 +28,38 @@ public class BombTests : Play
         Do("wait 1");
         Assert.False(Player.IsStunned);
     }
+
+    [Fact]
+    public void BombPlacedInABlastJoinsItsGroupAndChainsWithItOnce()
+    {
+        Do("scene battle");
+        int count = Player.bomcount;
+        Vector3 first = Player.pos;
+        Do("click skill/0/button");
+        Do($"press fx/{Inward}", "wait 0.3", $"release fx/{Inward}", "click skill/0/button");
+        Vector3 second = Player.pos;
+        Assert.NotEqual(first, second);
+        Assert.Single(manager.instance.dangerpos, d => d.Contains(first) && d.Contains(second));
+
+        Do("wait 2.75");
+        Assert.DoesNotContain(manager.instance.BombList, b => b.main == Player);
+        Assert.Equal(count, Player.bomcount);
+        Assert.Equal(3, Player.Health);
+        Do("wait 0.5");
+        Assert.Equal(count, Player.bomcount);
+    }
+
+    [Fact]
+    public void BlastIsCutAtTheArenaEdgeAndAFreeCellStartsANewGroup()
+    {
+        Do("scene battle");
+        Player.bomlong = 4;
+        var groups = new System.Collections.Generic.List<System.Collections.Generic.List<Vector3>>();
+        var timers = new System.Collections.Generic.List<float>();
+
+        Assert.Equal(new[] { 4, 0, 4, 4 }, Player.setbompos(ref groups, ref timers, new Vector3(9.5f, 0, 0.5f)));
+        Assert.Equal(new[] { 1, 4, 4, 4 }, Player.setbompos(ref groups, ref timers, new Vector3(0.5f, 0, 8.5f)));
+        Assert.Equal(new[] { 3f, 3f }, timers);
+        Assert.Equal(14, groups[1].Count);
+    }
 }

@@ -3,15 +3,12 @@ using Xunit;
 
 public class MoveTests : Play
 {
-    // Towards the middle along x: fx/1 is right, fx/3 is left.
-    static string Inward => Player.transform.position.x < 0 ? "1" : "3";
-
     [Fact]
     public void DirectionButtonTurnsWalksWhileHeldAndStopsOnRelease()
     {
         Do("scene battle");
         Vector3 start = Player.transform.position;
-        string fx = Inward;
+        string fx = Inward.ToString();
 
         Do("press fx/" + fx);
         Assert.Equal(int.Parse(fx), Player.Facing);
@@ -31,7 +28,7 @@ public class MoveTests : Play
     {
         Do("scene battle");
         Vector3 start = Player.transform.position;
-        float dx = Inward == "1" ? 30 : -30;
+        float dx = Inward == 1 ? 30 : -30;
 
         Do($"drag joystick {dx} 10");
         Assert.True(Ui("joystick/content").GetComponent<RectTransform>().anchoredPosition == new Vector2(dx > 0 ? 50 : -50, 0));
@@ -49,12 +46,12 @@ public class MoveTests : Play
     public void EdgeBombsAndWallsBlockAStep()
     {
         Do("scene battle");
-        string outward = Inward == "1" ? "3" : "1";
+        int outward = 4 - Inward;
         Vector3 start = Player.transform.position;
         Do("press fx/" + outward, "wait 0.5", "release fx/" + outward);
         Assert.True(Mathf.Abs(Player.transform.position.x) <= 9.6f);
 
-        Vector3 ahead = Player.pos + Player.setfx(int.Parse(Inward));
+        Vector3 ahead = Player.pos + Player.setfx(Inward);
         foreach (var blocked in new[] { manager.instance.BombCells, manager.instance.wallpos })
         {
             blocked.Add(ahead);

@@ -27,5 +27,15 @@ public abstract class Play
 
     protected static Hero Player => manager.instance.playermain;
 
+    // Towards the middle along x: fx/1 is right, fx/3 is left.
+    protected static int Inward => Player.transform.position.x < 0 ? 1 : 3;
+
+    // The last hit, as a blast deals it.
+    protected static void Kill(Hero h)
+    {
+        h.Health = 1;
+        h.damager();
+    }
+
     protected static GameObject Ui(string path) => path.Split('/').Aggregate(GameObject.Find("ui(Clone)").transform, (t, n) => t.Find(n)).gameObject;
 }
