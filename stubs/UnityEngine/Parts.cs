@@ -128,7 +128,7 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        /// <summary>The texts of the last toolbar, and the host's pending pick.</summary>
+        /// <summary>The texts of the toolbar drawn in the last frame, and the host's pending pick.</summary>
         public static string[] texts;
         public static int? pick;
 
