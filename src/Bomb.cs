@@ -99,14 +99,16 @@ public class Bomb : MonoBehaviour
             }          
         }
 
-        for (int i = 0; i < manager.instance.main.Count; i++)
+        // A hero that dies leaves main at once, so the heroes are taken from a copy.
+        List<Hero> heroes = new List<Hero>(manager.instance.main);
+        for (int i = 0; i < heroes.Count; i++)
         {
             // Heroes that are stunned are skipped, which gives the one-second window after a hit
             // in which they take no more damage.
-            if (ls.Contains(manager.instance.main[i].pos) && !manager.instance.main[i].IsStunned)
+            if (ls.Contains(heroes[i].pos) && !heroes[i].IsStunned)
             {
 
-                manager.instance.main[i].damager();
+                heroes[i].damager();
 
             }
         }

@@ -31,6 +31,25 @@ public class EndTests : Play
     }
 
     [Fact]
+    public void EveryHeroInABlastIsHitWhenOneOfThemDies()
+    {
+        Do("scene battle");
+        var main = manager.instance.main;
+        int i = Enumerable.Range(0, 3).First(k => main[k] != Player && main[k + 1] != Player);
+        Hero first = main[i], next = main[i + 1];
+        foreach (Hero h in new[] { first, next })
+        {
+            h.ActionLock = 1;
+            h.Health = 1;
+            h.pos = first.pos;
+        }
+        first.setbom();
+        Do("wait 3.1");
+        Assert.DoesNotContain(first, main);
+        Assert.DoesNotContain(next, main);
+    }
+
+    [Fact]
     public void LastHeroWinsWithPanelsAndSound()
     {
         Do("scene battle");
