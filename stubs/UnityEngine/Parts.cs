@@ -50,6 +50,7 @@ namespace UnityEngine
                 if (depth > 0)
                 {
                     go.transform.SetParent(levels[depth - 1].transform);
+                    go.transform.localPosition = Vector3.zero;
                 }
                 levels.Add(go);
                 foreach (string token in tokens.Skip(1))
