@@ -12,7 +12,7 @@ public class EndTests : Play
         Kill(ai);
         Assert.DoesNotContain(ai, manager.instance.main);
         Assert.Equal("dead", ai.animator.state);
-        Assert.False(ai.transform.Find("bloodweizhi/blood") is Transform t && t.gameObject.activeSelf);
+        Assert.False(ai.transform.Find("bloodweizhi").Find("blood").Find("sm").gameObject.activeSelf);
 
         Hero p = Player;
         p.plane.SetActive(true);
