@@ -13,22 +13,22 @@ using UnityEngine.UI;
 public static class Host
 {
     public const float FrameTime = 1 / 30f;
-    static readonly string[] scenes = { "start", "battle", "demo" };
     static TextWriter output;
 
-    static Host()
+    // Scenes by index: 0 start, 1 battle, 2 demo.
+    static readonly (string name, Action build)[] scenes =
     {
-        Runtime.AddScene("start", () =>
+        ("start", () =>
         {
             new GameObject("Main Camera").AddComponent<Camera>();
             new GameObject("gg").AddComponent<RewardAd>();
-        });
-        Runtime.AddScene("battle", () =>
+        }),
+        ("battle", () =>
         {
             new GameObject("Main Camera").AddComponent<Camera>();
             new GameObject("manager").AddComponent<manager>();
-        });
-        Runtime.AddScene("demo", () =>
+        }),
+        ("demo", () =>
         {
             var camera = new GameObject("Main Camera");
             camera.AddComponent<Camera>();
@@ -39,7 +39,15 @@ public static class Host
             var button = new GameObject("button").AddComponent<Buttonzj>();
             button.effectToPlay = ((GameObject)Resources.Load("demo/burst")).transform;
             button.effectPos = new Vector3(0, 1, 0);
-        });
+        }),
+    };
+
+    static Host()
+    {
+        foreach (var scene in scenes)
+        {
+            Runtime.AddScene(scene.name, scene.build);
+        }
     }
 
     /// <summary>Opens the start scene and runs one frame.</summary>
@@ -80,7 +88,7 @@ public static class Host
         var data = new PointerEventData();
         switch (w[0] + "/" + w.Length)
         {
-            case "scene/2" when scenes.Contains(w[1]):
+            case "scene/2" when scenes.Any(s => s.name == w[1]):
                 SceneManager.LoadScene(w[1]);
                 Runtime.Frame(FrameTime);
                 return;
@@ -126,11 +134,10 @@ public static class Host
 
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
-    static IEnumerable<GameObject> Active() => SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(Tree);
-
-    static IEnumerable<GameObject> Tree(GameObject go) => go.activeSelf
-        ? new[] { go }.Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => Tree(go.transform.GetChild(i).gameObject)))
-        : Enumerable.Empty<GameObject>();
+    // Each active root, then its active descendants depth first.
+    static IEnumerable<GameObject> Active() => SceneManager.GetActiveScene().GetRootGameObjects()
+        .Where(o => o.activeSelf)
+        .SelectMany(o => o.GetComponentsInChildren<Transform>().Select(t => t.gameObject));
 
     static void Show()
     {
