@@ -379,7 +379,7 @@ public class Hero : MonoBehaviour
         // group and its timer are then dropped together.
         for (int i = 0; i < dangerpos.Count; i++)
         {
-            if (dangerpos[i].Contains(pos))
+            if (dangerpos[i].Contains(pos) || t)
             {
                 if (!t)
                 {
@@ -611,7 +611,7 @@ public class Hero : MonoBehaviour
             }
             
             fupos = bjpos + setfx(bjfx + 1) * i;
-            if (!manager.instance.BombCells.Contains(fupos))
+            if (!manager.instance.BombCells.Contains(fupos) && farbomcount > 0)
             {
                 farbomcount -= 1;
                 SpawnBomb(fupos, true);

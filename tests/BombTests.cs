@@ -50,6 +50,22 @@ public class BombTests : Play
     }
 
     [Fact]
+    public void BombWhoseBlastReachesABombOfALaterGroupTakesThatGroupAlong()
+    {
+        Do("scene battle");
+        Vector3 at = Player.pos, inward = Player.setfx(Inward);
+        Player.bomlong = 1;
+        Player.SpawnBomb(at + inward * 2, false);
+        Player.SpawnBomb(at + inward * 5, false);
+        Player.bomlong = 2;
+        Player.SpawnBomb(at + inward * 3, false);
+
+        Do("wait 3.1");
+        Assert.DoesNotContain(manager.instance.BombList, b => b.main == Player);
+        Assert.DoesNotContain(manager.instance.dangerpos, d => d.Contains(at + inward * 5));
+    }
+
+    [Fact]
     public void BlastIsCutAtTheArenaEdgeAndAFreeCellStartsANewGroup()
     {
         Do("scene battle");

@@ -40,6 +40,13 @@ public class SkillTests : Play
         Vector3 centre = at + ahead * 5;
         Assert.Equal(new[] { centre, centre + Player.setfx(Player.Facing - 1), centre + Player.setfx(Player.Facing + 1) }.Take(stock), Remote);
         Assert.True(Player.SkillCooldowns[2] > 9);
+
+        // A stock of 2 runs out after the first side bomb of a pass.
+        Do("wait 10");
+        Player.farbomcount = 2;
+        Do("click skill/3/button", "wait 0.5");
+        Assert.Equal(new[] { centre, centre + Player.setfx(Player.Facing - 1) }, Remote);
+        Assert.Equal(0, Player.farbomcount);
     }
 
     [Fact]
