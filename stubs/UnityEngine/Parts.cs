@@ -93,11 +93,11 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         /// <summary>The state last played.</summary>
         public string state { get; private set; }
         public void Play(string stateName) => state = stateName;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => floats[name] = value;
+        // Nothing is drawn, so a blend value has no effect.
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { }
     }
 
     public class Camera : Component
