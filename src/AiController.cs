@@ -56,7 +56,7 @@ public class AiController : MonoBehaviour
                 main.StopMoving();
                 return;
             }
-            if(manager.instance.ObstaclePositions.Count > 0)
+            if(manager.instance.ItemCells.Count > 0)
             {
                 //  如果有0.25 sf 效果就會死掉，如果不寫的話會跑到wz然後轉來轉去
                 sf = 1/main.speed;
@@ -245,21 +245,21 @@ public class AiController : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks the nearest ObstaclePositions entry by x+z distance. If none is closer than 50,
+    /// Picks the nearest ItemCells entry by x+z distance. If none is closer than 50,
     /// wuzipos and itemDirection keep their previous values.
     /// </summary>
     void setwuzifx()
     {
         Vector3 v;
         float min = 50;
-        for(int i = 0;i < manager.instance.ObstaclePositions.Count;i++)
+        for(int i = 0;i < manager.instance.ItemCells.Count;i++)
         {
-            v = manager.instance.ObstaclePositions[i] - main.pos;
+            v = manager.instance.ItemCells[i] - main.pos;
             float f = Mathf.Abs(v.x) + Mathf.Abs(v.z);
             if(min > f)
             {
                 min = f;
-                wuzipos = manager.instance.ObstaclePositions[i];
+                wuzipos = manager.instance.ItemCells[i];
                 itemDirection = v;
             }
         }

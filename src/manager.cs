@@ -27,7 +27,7 @@ public class manager : MonoBehaviour
     public List<float> timer = new List<float>();//以上危险的计时器
     //人物
     public List<Hero> main = new List<Hero>();
-    public List<Vector3> ObstaclePositions = new List<Vector3>();
+    public List<Vector3> ItemCells = new List<Vector3>();
     //缓存池
     public Dictionary<string, List<GameObject>> PoolByName = new Dictionary<string, List<GameObject>>();
 

@@ -9,7 +9,7 @@ public class wuzi : MonoBehaviour
     private void OnEnable() {
         //  物资的格子，ai 会去找
         pos = new Vector3(transform.position.x,0,transform.position.z);
-        manager.instance.ObstaclePositions.Add(pos);
+        manager.instance.ItemCells.Add(pos);
     }
 
     void Update()
@@ -46,7 +46,7 @@ public class wuzi : MonoBehaviour
         else if(name == "water") main.bomlong += 1;
         else if(name == "farpp") main.farbomcount += 1;
         else if(name == "pp") main.bomcount += 1;
-        manager.instance.ObstaclePositions.Remove(pos);
+        manager.instance.ItemCells.Remove(pos);
         manager.instance.store(gameObject);
     }
 }

@@ -39,10 +39,10 @@ public class SupplyTests : Play
         foreach (string item in new[] { "plane", "shoes", "water", "farpp", "pp" })
         {
             GameObject go = manager.instance.Spawn(Resources.Load("wz/" + item) as GameObject, h.pos + Vector3.up * 3);
-            Assert.Contains(h.pos, manager.instance.ObstaclePositions);
+            Assert.Contains(h.pos, manager.instance.ItemCells);
             Do("wait 0.1");
             Assert.False(go.activeSelf);
-            Assert.DoesNotContain(h.pos, manager.instance.ObstaclePositions);
+            Assert.DoesNotContain(h.pos, manager.instance.ItemCells);
         }
         Assert.True(h.plane.activeSelf);
         Assert.Equal(0.2f, h.transform.position.y, 3);
@@ -63,7 +63,7 @@ public class SupplyTests : Play
         Do("wait 0.6");
         Assert.Equal(cell, ai.GetComponent<AiController>().wuzipos);
         Do("wait 1.5");
-        Assert.DoesNotContain(cell, manager.instance.ObstaclePositions);
+        Assert.DoesNotContain(cell, manager.instance.ItemCells);
         Assert.Equal(count + 1, ai.bomcount);
     }
 }
