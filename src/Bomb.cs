@@ -103,9 +103,9 @@ public class Bomb : MonoBehaviour
         List<Hero> heroes = new List<Hero>(manager.instance.main);
         for (int i = 0; i < heroes.Count; i++)
         {
-            // Heroes that are stunned are skipped, which gives the one-second window after a hit
+            // Invincible heroes are skipped, which gives the one-second window after a hit
             // in which they take no more damage.
-            if (ls.Contains(heroes[i].pos) && !heroes[i].IsStunned)
+            if (ls.Contains(heroes[i].pos) && !heroes[i].IsInvincible)
             {
 
                 heroes[i].damager();

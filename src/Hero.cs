@@ -34,7 +34,7 @@ public class Hero : MonoBehaviour
     /// </summary>
     public int ActionLock;//控制角色主体无法移动
 
-    public bool IsStunned;//角色受伤无敌
+    public bool IsInvincible;//角色受伤无敌
     UnityEngine.UI.Slider blood;//角色血条
     Transform bloodweizhi;
     GameObject ice1;//玩伴受伤粒子效果
@@ -653,7 +653,7 @@ public class Hero : MonoBehaviour
         if (plane.activeSelf)
         {
             // While riding the plane, a hit only removes the plane and lowers the hero back down,
-            // costing no health and giving no stun.
+            // costing no health and giving no invincibility.
             plane.SetActive(false);
             transform.position -= Vector3.up * 0.2f;
             setspeed();
@@ -667,12 +667,12 @@ public class Hero : MonoBehaviour
             {
                 dead();
             }
-            IsStunned = true;//玩家为1秒的无敌粒子时间
+            IsInvincible = true;//玩家为1秒的无敌粒子时间
 
             wdgq.SetActive(true);
             yield return new WaitForSeconds(1);
             wdgq.SetActive(false);
-            IsStunned = false;
+            IsInvincible = false;
         }
     }
     /// <summary>

@@ -23,10 +23,10 @@ public class BombTests : Play
         Assert.DoesNotContain(cell, manager.instance.BombCells);
         Assert.Equal(count, Player.bomcount);
         Assert.Equal(3, Player.Health);
-        Assert.True(Player.IsStunned);
+        Assert.True(Player.IsInvincible);
         Assert.DoesNotContain(manager.instance.dangerpos, d => d.Contains(cell));
         Do("wait 1");
-        Assert.False(Player.IsStunned);
+        Assert.False(Player.IsInvincible);
     }
 
     [Fact]
