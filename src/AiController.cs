@@ -356,8 +356,8 @@ public class AiController : MonoBehaviour
                     break;
                 }
             }
-        }else if(planepos[pos].Column <= cx) return maxcx;
-        planepos[pos].Column = cx;
+        }else if(planepos[pos].steps <= cx) return maxcx;
+        planepos[pos].steps = cx;
         float totalcx = planepos[pos].timer;
         // Prune when the blast arrives before the tank can. For example, speed 2 with 1.5 s left
         // allows up to 3 steps.

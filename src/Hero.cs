@@ -769,11 +769,11 @@ public class Hero : MonoBehaviour
     }
 }
 /// <summary>
-/// 控制轰炸机角色
+/// ai 躲避搜索中一个格子的记录：步数、可走方向、爆炸倒计时
 /// </summary>
 public class plpos
 {
-    public int Column;
+    public int steps;
     public List<int>[] allfx;
     public float timer;
 }
