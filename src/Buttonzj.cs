@@ -18,6 +18,6 @@ public class Buttonzj : MonoBehaviour
     IEnumerator PlayEffect()
     {
         yield return new WaitForSeconds(0.4f);
-        Transform effects = Instantiate(effectToPlay, effectPos, Quaternion.identity) as Transform;
+        Instantiate(effectToPlay, effectPos, Quaternion.identity);
     }
 }

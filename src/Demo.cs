@@ -47,7 +47,7 @@ public class Demo : MonoBehaviour
         }
 
         // effects must be non-empty, because selected indexes straight into it.
-        instance = (GameObject)Instantiate(effects[selected], transform.position, Quaternion.identity);
+        instance = Instantiate(effects[selected], transform.position, Quaternion.identity);
 
         if (instance.GetComponent<ParticleAutoDestruction>() != null)
         {

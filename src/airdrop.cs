@@ -61,7 +61,7 @@ public class airdrop : MonoBehaviour
         else if(j < 6) a = wuzi[2];
         else if(j < 10) a = wuzi[3];
         else a = wuzi[4];
-        GameObject g = manager.instance.Spawn(a,airpos);
+        manager.instance.Spawn(a,airpos);
         // Setting did limits each flight to one drop and switches the plane to its exit leg.
         did = true;
     }

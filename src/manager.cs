@@ -151,7 +151,7 @@ public class manager : MonoBehaviour
         }
         for (int i = 0; i < 4; i++)
         {
-            GameObject go = Spawn(airplane, Vector3.up * 5);
+            Spawn(airplane, Vector3.up * 5);
         }
     }
     /// <summary>
