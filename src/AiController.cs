@@ -47,7 +47,7 @@ public class AiController : MonoBehaviour
         if(main.Health <= 0 || main.ActionLock > 0) return;
         zxjs();
         // A new choice is made when the sf timer has run out or the cell ahead lies in a danger
-        // zone. Otherwise the tank keeps going.
+        // zone. Otherwise the hero keeps going.
         if(sf <= 0 || setfx(main.pos,main.Facing,manager.instance.dangerpos)[1] == 4)
         {
             List<int>[] movefx = setallfx(main.pos,manager.instance.dangerpos);
@@ -268,7 +268,7 @@ public class AiController : MonoBehaviour
     void settargetmainfx()
     {
         // Random.Range(0,4) yields 0-3, so an alive player is targeted 3 times in 4. Otherwise the
-        // nearest other tank under distance 50 is targeted.
+        // nearest other hero under distance 50 is targeted.
         if(manager.instance.playermain.Health > 0 && Random.Range(0,4)>0)
         {
             targetpos = manager.instance.playermain.pos;
@@ -359,7 +359,7 @@ public class AiController : MonoBehaviour
         }else if(planepos[pos].steps <= cx) return maxcx;
         planepos[pos].steps = cx;
         float totalcx = planepos[pos].timer;
-        // Prune when the blast arrives before the tank can. For example, speed 2 with 1.5 s left
+        // Prune when the blast arrives before the hero can. For example, speed 2 with 1.5 s left
         // allows up to 3 steps.
         if(main.speed * totalcx < cx) return maxcx;
         List<int>[] movefx = planepos[pos].allfx;
@@ -379,7 +379,7 @@ public class AiController : MonoBehaviour
         if(main.bomcount > 0)
         {
             settargetmainfx();
-            // A bomb is placed only if the target is within bomlong on both axes and the tank is
+            // A bomb is placed only if the target is within bomlong on both axes and the hero is
             // not standing on a bomb.
             if(Mathf.Abs(targetmainfx.x) < main.bomlong && Mathf.Abs(targetmainfx.z) < main.bomlong && !manager.instance.BombCells.Contains(main.pos))
             {
