@@ -401,7 +401,7 @@ public class AiController : MonoBehaviour
             if(skillpos().Contains(targetpos))
             {
                 main.setelectric();
-                main.setfrie();
+                main.setfire();
                 main.setice();
             }
         }

@@ -448,7 +448,7 @@ public class Hero : MonoBehaviour
     /// <summary>
     /// 设置朝向飞弹
     /// </summary>
-    public void setfrie()
+    public void setfire()
     {
         if (Health <= 0)
         {

@@ -279,7 +279,7 @@ public class mybutton : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHan
         else if (transform.parent.name == "1")
         {
             cx = 1;
-            action = main.setfrie;
+            action = main.setfire;
             gs = transform.Find("gs").GetComponent<UnityEngine.UI.Text>();
         }
         else if (transform.parent.name == "2")
