@@ -165,7 +165,7 @@ public class Hero : MonoBehaviour
     /// </summary>
     void jishi()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < SkillCooldowns.Length; i++)
         {
             jishi(ref SkillCooldowns[i]);
         }
